@@ -1,3 +1,4 @@
+using System;
 using System_Collections_Generic = System.Collections.Generic;
 using System_Linq = System.Linq;
 using UnityEngine_UI = UnityEngine.UI;

@@ -154,14 +154,14 @@ public class GamaManager : MonoBehaviour
 		// 広告が強制でかかるかどうか（回せる回数残り5回）（5回から0回にしか適用しない）
 		var cycleCounter = FindObjectOfType<CycleCounter>();
 		// Buffer(2, 1) pairs each count with the one after it, so counts[0] is the earlier value
-		// and counts[1] the later one. The ad fires only when the count goes from 5 down to
-		// something lower, not on the first value or on a rise.
+		// and counts[1] the later one. The ad fires once when the count drops to 5, not on the
+		// first value or on a rise.
 		cycleCounter.CountProperty
 			.Buffer(2, 1)
 			.Select(counts => new
 			{
-				current = counts[0],
-				prev = counts[1]
+				current = counts[1],
+				prev = counts[0]
 			})
 			.Where(info => info.current == 5 && info.current < info.prev)
 			.Subscribe(_ => StartCoroutine(ShowAdsIfAbleCoroutine()));

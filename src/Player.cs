@@ -44,10 +44,10 @@ public class Player
         this.moneySubject = new Subject<int>();
         // Money changes flow through moneySubject as signed deltas; Scan folds them onto the
         // loaded balance, so CurrentMoney only moves when a delta is pushed.
-        this.currentMoney = moneySubject.Scan(currentMoney, (acc, elem) => acc + elem).ToReadOnlyReactiveProperty();
+        this.currentMoney = moneySubject.Scan(currentMoney, (acc, elem) => acc + elem).ToReadOnlyReactiveProperty(currentMoney);
         // Only positive deltas count toward lifetime money, so spending never lowers TotalMoney.
         // Example: +30, -20, +5 from 100 gives 135.
-        this.totalMoney = moneySubject.Where(m => m > 0).Scan(totalMoney, (acc, elem) => acc + elem).ToReadOnlyReactiveProperty();
+        this.totalMoney = moneySubject.Where(m => m > 0).Scan(totalMoney, (acc, elem) => acc + elem).ToReadOnlyReactiveProperty(totalMoney);
 
         this.equimpents = Equipment.LoadAll();
         // First throws if no loaded equipment has this level, so a saved level must match an

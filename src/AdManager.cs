@@ -1,0 +1,4 @@
+public static class AdManager
+{
+    public static void ShowAdGeneration() => AdGeneration.Interstitial.Show();
+}

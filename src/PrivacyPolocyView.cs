@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class PrivacyPolocyView : Window {
+    [SerializeField] private Button closeButton;
+
+    void Awake() => closeButton.onClick.AddListener(HideImpl);
+
+    public void Show() => ShowImpl();
+}
