@@ -98,7 +98,7 @@ public static class Scene
             {
                 text == null ? null : $"「{text.text}」",
                 button == null ? null : button.IsInteractable() ? "[押せる]" : "[押せない]",
-                image == null ? null : $"<画像 {image.sprite?.name}>",
+                image == null ? null : $"<画像{(image.sprite == null ? "" : " " + image.sprite.name)}>",
             }.Where(part => part != null);
             return parts.Any() ? $"{it.Path} {string.Join(" ", parts)}" : null;
         }).Where(line => line != null));
