@@ -16,6 +16,8 @@ public class CollectionGenerator : MonoBehaviour
     private Player player;
     private GeneratorData data;
     private bool isFeverMode;
+    private CycleCounter cycleCounter;
+    private CollectionGeneratingSpot[] spots;
 
     public IObservable<Collection> OnShippedCollectionObservable => shippedCollectionSubject;
 
@@ -116,8 +118,14 @@ public class CollectionGenerator : MonoBehaviour
             }
         }
 
-        FindObjectOfType<CycleCounter>().CountProperty.Value = current.PowerUpCount;
-        foreach (var spot in FindObjectsOfType<CollectionGeneratingSpot>())
+        // Found on the first refresh rather than in Awake: GamaManager's Awake may load data first.
+        if (spots == null)
+        {
+            cycleCounter = FindObjectOfType<CycleCounter>();
+            spots = FindObjectsOfType<CollectionGeneratingSpot>();
+        }
+        cycleCounter.CountProperty.Value = current.PowerUpCount;
+        foreach (var spot in spots)
         {
             var hasCollection = current.CollectionDictionary.TryGetValue(spot.Id, out var collectionId);
             current.GrowingDictionary.TryGetValue(spot.Id, out var growing);
