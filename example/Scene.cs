@@ -76,13 +76,18 @@ public static class Scene
     /// </summary>
     public static bool Click(string path)
     {
-        var button = Engine.Objects.FirstOrDefault(it => it.Path == path)?.GetComponent<Button>();
+        var button = Find(path)?.GetComponent<Button>();
         if (button == null || !button.IsInteractable()) return false;
         button.onClick.Invoke();
         return true;
     }
 
-    public static Text Text(string path) => Engine.Objects.FirstOrDefault(it => it.Path == path)?.GetComponent<Text>();
+    /// <summary>
+    /// The active object at that path, or null.
+    /// </summary>
+    public static GameObject Find(string path) => Engine.Objects.FirstOrDefault(it => it.Path == path);
+
+    public static Text Text(string path) => Find(path)?.GetComponent<Text>();
 
     /// <summary>
     /// Every active Text with its content, every active Button and whether it can be clicked, every active Image.

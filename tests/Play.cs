@@ -39,11 +39,11 @@ public abstract class Play
     protected static Dictionary<int, int> Counts(int id = 0, int count = 0) =>
         Collection.LoadAll().ToDictionary(it => it.Id, it => it.Id == id ? count : 0);
 
-    protected static bool Active(string path) => Engine.Objects.Any(it => it.Path == path);
+    protected static bool Active(string path) => Scene.Find(path) != null;
 
     protected static string Text(string path) => Scene.Text(path)?.text;
 
-    protected static string Sprite(string path) => Engine.Objects.First(it => it.Path == path).GetComponent<Image>().sprite?.name;
+    protected static string Sprite(string path) => Scene.Find(path).GetComponent<Image>().sprite?.name;
 
     protected static void Click(string path) => Assert.True(Scene.Click(path), path);
 
