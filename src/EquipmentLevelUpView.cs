@@ -1,13 +1,13 @@
 using System;
-using System_Collections_Generic = System.Collections.Generic;
-using System_Linq = System.Linq;
-using UnityEngine_UI = UnityEngine.UI;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.UI;
 using UniRx;
 using UnityEngine;
 
 public class EquipmentLevelUpView : Window {
-    [SerializeField] private System_Collections_Generic.List<EquipmentLevelUpButton> levelUpButtons;
-    [SerializeField] private UnityEngine.UI.Button closeButton;
+    [SerializeField] private List<EquipmentLevelUpButton> levelUpButtons;
+    [SerializeField] private Button closeButton;
 
     void Awake() => closeButton.onClick.AddListener(HideImpl);
 
@@ -27,7 +27,7 @@ public class EquipmentLevelUpView : Window {
     void UpdateView(Player player) {
         var equipments = player.Equipments;
 
-        foreach (var it in LinqExtensions.Zip(levelUpButtons, equipments, (button, equipment) => Tuple.Create(button, equipment))) {
+        foreach (var it in levelUpButtons.Zip(equipments, (button, equipment) => Tuple.Create(button, equipment))) {
             var equipment = it.Item2;
             var button = it.Item1;
 
@@ -36,8 +36,7 @@ public class EquipmentLevelUpView : Window {
             // Only the next, affordable level gets a listener; other buttons keep any earlier one
             // but stay non-interactable.
             if (button.IsValidAsLevelUpButton()) {
-                void handler() => OnClickLevelUpButton(player);
-                button.PutClickListener(handler);
+                button.PutClickListener(() => OnClickLevelUpButton(player));
             }
         }
     }
