@@ -1,8 +1,5 @@
-using System;
-using Random = UnityEngine.Random;
 using UnityEngine;
 using UnityEngine.UI;
-using UniRx;
 
 /// <summary>
 /// One button per equipment level; its look and clickability follow how that level compares with
