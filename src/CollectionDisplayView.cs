@@ -27,7 +27,7 @@ public class CollectionDisplayView : Window {
         this.player = player;
         for (var i = 0; i < rowButtons.Count && i < player.Collections.Count; i++) {
             var collection = player.Collections[i];
-            var isGot = player.GetCollecedCount(collection.Id) > 0;
+            var isGot = player.GetCollectedCount(collection.Id) > 0;
             rowTexts[i].text = isGot ? $"{collection.Name} Lv.{player.GetCollectionLevel(collection.Id)}" : "???";
             rowButtons[i].interactable = isGot;
         }

@@ -33,7 +33,7 @@ public class CollectionGenerator : MonoBehaviour
 
     public void Initialize(Player player) => this.player = player;
 
-    public void LoadGeneratorDate(GeneratorData generatorData)
+    public void LoadGeneratorData(GeneratorData generatorData)
     {
         data = generatorData;
         Refresh();

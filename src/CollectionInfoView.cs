@@ -31,9 +31,9 @@ public class CollectionInfoView : Window {
         var level = player.GetCollectionLevel(id);
         nameText.text = player.Collections.First(it => it.Id == id).Name;
         levelText.text = $"レベル {level}";
-        countText.text = $"{player.GetCollecedCount(id)}個ゲット";
+        countText.text = $"{player.GetCollectedCount(id)}個ゲット";
         incomeText.text = $"収入 {CollectionUtility.GetCollectionLevelInfo(player.Collections, id, level).Income}おじP";
-        levelUpButton.interactable = CollectionUtility.IsAbleToLevelUpCollecton(player, id);
+        levelUpButton.interactable = CollectionUtility.IsAbleToLevelUpCollection(player, id);
         ShowImpl();
     }
 }

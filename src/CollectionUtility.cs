@@ -15,10 +15,10 @@ public static class CollectionUtility
     /// <summary>
     /// Got at least once, a next level exists, and the money covers its cost.
     /// </summary>
-    public static bool IsAbleToLevelUpCollecton(Player player, int id)
+    public static bool IsAbleToLevelUpCollection(Player player, int id)
     {
         var level = player.GetCollectionLevel(id);
         var next = player.Collections.First(it => it.Id == id).Levels.FirstOrDefault(it => it.Level == level + 1);
-        return player.GetCollecedCount(id) > 0 && next != null && player.CurrentMoney >= next.ReleaseCost;
+        return player.GetCollectedCount(id) > 0 && next != null && player.CurrentMoney >= next.ReleaseCost;
     }
 }

@@ -54,7 +54,7 @@ public class FeverModeView : Window {
     void SetView(Player player) {
         this.player = player;
 
-        var isFeverModeReady = player.FerverModeCountPropety.Value > 0;
+        var isFeverModeReady = player.FeverModeCountProperty.Value > 0;
         var isAdditionalFeverModeShowable = player.IsAbleAdditionalFeverMode(System.DateTime.Now) && Advertisement.isSupported && Advertisement.isReady();
 
         feverModeButton.interactable = isFeverModeReady;
@@ -74,9 +74,9 @@ public class FeverModeView : Window {
 
             // With no uses left the text shows spins until the next one; otherwise it shows how
             // many remain.
-            messageText.text = player.FerverModeCountPropety.Value <= 0
+            messageText.text = player.FeverModeCountProperty.Value <= 0
                 ? string.Format("あと{0}回転でフィーバーモード、ゲット！", player.CountToNextFeverMode)
-                : string.Format("あと{0}回", player.FerverModeCountPropety.Value);
+                : string.Format("あと{0}回", player.FeverModeCountProperty.Value);
         }
     }
 

@@ -104,7 +104,7 @@ public class GamaManager : MonoBehaviour
 		collectionGenerator.OnShippedCollectionObservable.Subscribe(collection =>
 		{
 			// 新規入手ならアラート表示
-			if (player.GetCollecedCount(collection.Id) == 0)
+			if (player.GetCollectedCount(collection.Id) == 0)
 			{
 				collectionGetView.Show(collection.Id);
 			}
@@ -118,7 +118,7 @@ public class GamaManager : MonoBehaviour
 			? GeneratorData.CalculateCurrentData(GeneratorData.Load(), DateTime.Now)
 			: GeneratorData.Default(DateTime.Now, FindObjectsOfType<CollectionGeneratingSpot>().Select(it => it.Id).ToList());
 		collectionGenerator.Initialize(player);
-		collectionGenerator.LoadGeneratorDate(generatorData);
+		collectionGenerator.LoadGeneratorData(generatorData);
 
 		infoDisplay.Initialize(player);
 
@@ -146,10 +146,10 @@ public class GamaManager : MonoBehaviour
 		notificationEquipmentIcon.gameObject.SetActive(this.player.IsAbleToLevelUpEquipment());
 
 		// フィーバー数の通知コントロール
-		this.player.FerverModeCountPropety
+		this.player.FeverModeCountProperty
 			.Select(feverCount => feverCount > 0)
 			.Subscribe(notificationFeverIcon.gameObject.SetActive);
-		notificationFeverIcon.gameObject.SetActive(this.player.FerverModeCountPropety.Value > 0);
+		notificationFeverIcon.gameObject.SetActive(this.player.FeverModeCountProperty.Value > 0);
 
 		// 広告が強制でかかるかどうか（回せる回数残り5回）（5回から0回にしか適用しない）
 		var cycleCounter = FindObjectOfType<CycleCounter>();
@@ -273,7 +273,7 @@ public class GamaManager : MonoBehaviour
 			// The generator is reset before loading so state from before the pause does not mix
 			// with the recalculated data.
 			collectionGenerator.Reset();
-			collectionGenerator.LoadGeneratorDate(generatorData);
+			collectionGenerator.LoadGeneratorData(generatorData);
 		}
 	}
 

@@ -128,11 +128,11 @@ public class GeneratorData
 		// instead of minus one hour.
 		var before = savedGeneratorData.At < current ? savedGeneratorData.At : current;
 		var spentTime = current - before;
-		var spentTimeSecound = (float)spentTime.TotalSeconds;
+		var spentTimeSeconds = (float)spentTime.TotalSeconds;
 
 		// The growth ratio is computed from the saved level over the whole elapsed time, before
 		// the level itself is advanced.
-		var currentCollectionRatio = LevelCalculator.CalculateGrowingRatio(savedGeneratorData.GeneratorLevelInfo, spentTimeSecound);
+		var currentCollectionRatio = LevelCalculator.CalculateGrowingRatio(savedGeneratorData.GeneratorLevelInfo, spentTimeSeconds);
 		var grownSpotState =
 			CollectionCalculator.CalculateGrownSpotState(currentCollectionRatio, savedGeneratorData.CollectionDictionary, savedGeneratorData.GrowingDictionary, savedGeneratorData.CollectionCreatedAtDictionary, current, TimeSpan.FromHours(DeadDurationHour));
 		var currentGrowingDictionary = grownSpotState.Item2;
@@ -140,7 +140,7 @@ public class GeneratorData
 
 		// The level and power-up count are advanced over the same clamped before-to-current
 		// interval.
-		var currentGeneratorLevelInfo = LevelCalculator.CalulateCurrentLevelInfo(savedGeneratorData.GeneratorLevelInfo, before, current);
+		var currentGeneratorLevelInfo = LevelCalculator.CalculateCurrentLevelInfo(savedGeneratorData.GeneratorLevelInfo, before, current);
 		var currentPowerUpCount = CounterCalculator.CalculateCurrentCount(savedGeneratorData.PowerUpCount, before, current);
 
 		return new GeneratorData

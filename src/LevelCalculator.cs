@@ -25,7 +25,7 @@ public static class LevelCalculator
         return info.Ratio * seconds / GrowingSeconds;
     }
 
-    public static GeneratorLevelInfo CalulateCurrentLevelInfo(GeneratorLevelInfo info, DateTime before, DateTime current)
+    public static GeneratorLevelInfo CalculateCurrentLevelInfo(GeneratorLevelInfo info, DateTime before, DateTime current)
     {
         var levelDown = current.Ticks / LevelDownTicks - before.Ticks / LevelDownTicks;
         return CreateLevelInfo((int)Math.Max(1, info.Level - levelDown));

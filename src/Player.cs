@@ -12,7 +12,7 @@ public class Player
     public const int ReleaseCountManyTimeCollected = 1500;
 
     private const int FeverModeCountIncrementingCycledCount = 300;
-    private const int InitailFeverModeCount = 3;
+    private const int InitialFeverModeCount = 3;
 
     private const string KeyCurrentMoney = "KeyCurrentMoney";
     private const string KeyTotalMoney = "KeyTotalMoney";
@@ -26,20 +26,20 @@ public class Player
     private const string KeyLastFullRecoveryDateTime = "KeyLastFullRecoveryDateTime";
 
     private Dictionary<int, int> collectionLevelDictionary;
-    private Dictionary<int, int> collectCountDictonary;  // Key: Id Value: 収集数
+    private Dictionary<int, int> collectCountDictionary;  // Key: Id Value: 収集数
     private Subject<int> moneySubject;
     private ReadOnlyReactiveProperty<long> currentMoney;
     private ReadOnlyReactiveProperty<long> totalMoney;
     private Subject<Unit> onStateChangeSubject = new Subject<Unit>();
     private ReactiveProperty<Equipment> equipment;
 
-    private readonly ReadOnlyCollection<Equipment> equimpents;
+    private readonly ReadOnlyCollection<Equipment> equipments;
     private readonly ReadOnlyCollection<Collection> collections;
 
     private ReactiveProperty<int> totalCollectedCount;
-    private ReactiveProperty<int> ferverModeCountPropety;
+    private ReactiveProperty<int> feverModeCountProperty;
 
-    public Player(long currentMoney, long totalMoney, int equipmentLevel, Dictionary<int, int> collectionLevelDictionary, Dictionary<int, int> collectCountDictonary, int feverModeCount, int cycledCount, int explosionCount, DateTime lastFeverAdditionalDateTime, DateTime lastFullRecoveryDateTime)
+    public Player(long currentMoney, long totalMoney, int equipmentLevel, Dictionary<int, int> collectionLevelDictionary, Dictionary<int, int> collectCountDictionary, int feverModeCount, int cycledCount, int explosionCount, DateTime lastFeverAdditionalDateTime, DateTime lastFullRecoveryDateTime)
     {
         this.moneySubject = new Subject<int>();
         // Money changes flow through moneySubject as signed deltas; Scan folds them onto the
@@ -49,15 +49,15 @@ public class Player
         // Example: +30, -20, +5 from 100 gives 135.
         this.totalMoney = moneySubject.Where(m => m > 0).Scan(totalMoney, (acc, elem) => acc + elem).ToReadOnlyReactiveProperty(totalMoney);
 
-        this.equimpents = Equipment.LoadAll();
+        this.equipments = Equipment.LoadAll();
         // First throws if no loaded equipment has this level, so a saved level must match an
         // existing equipment entry.
-        this.equipment = new ReactiveProperty<Equipment>(this.equimpents.First(it => it.Level == equipmentLevel));
+        this.equipment = new ReactiveProperty<Equipment>(this.equipments.First(it => it.Level == equipmentLevel));
 
         this.collectionLevelDictionary = collectionLevelDictionary;
-        this.collectCountDictonary = collectCountDictonary;
+        this.collectCountDictionary = collectCountDictionary;
 
-        this.ferverModeCountPropety = new IntReactiveProperty(feverModeCount);
+        this.feverModeCountProperty = new IntReactiveProperty(feverModeCount);
         this.CycledCount = cycledCount;
         this.ExplosionCount = explosionCount;
 
@@ -65,7 +65,7 @@ public class Player
 
         // The running total starts as the sum of saved per-item counts and is then incremented
         // alongside them in Collect.
-        this.totalCollectedCount = new ReactiveProperty<int>(collectCountDictonary.Select(it => it.Value).Sum());
+        this.totalCollectedCount = new ReactiveProperty<int>(collectCountDictionary.Select(it => it.Value).Sum());
 
         this.LastFeverAdditionalDateTime = lastFeverAdditionalDateTime;
         this.LastFullRecoveryDateTime = lastFullRecoveryDateTime;
@@ -97,7 +97,7 @@ public class Player
 
     public ReadOnlyCollection<Equipment> Equipments
     {
-        get { return this.equimpents; }
+        get { return this.equipments; }
     }
 
     public ReadOnlyCollection<Collection> Collections {
@@ -108,8 +108,8 @@ public class Player
         get { return this.totalCollectedCount;}
     }
 
-    public IReadOnlyReactiveProperty<int> FerverModeCountPropety {
-        get { return this.ferverModeCountPropety;}
+    public IReadOnlyReactiveProperty<int> FeverModeCountProperty {
+        get { return this.feverModeCountProperty;}
     }
 
     public int CycledCount { get; private set; }
@@ -128,17 +128,17 @@ public class Player
         return collectionLevelDictionary[id];
     }
 
-    public int GetCollecedCount(int id) {
-        return this.collectCountDictonary[id];
+    public int GetCollectedCount(int id) {
+        return this.collectCountDictionary[id];
     }
 
     public bool IsExistsLevelUpCollection() {
-        return Collections.Any(collection => CollectionUtility.IsAbleToLevelUpCollecton(this, collection.Id));
+        return Collections.Any(collection => CollectionUtility.IsAbleToLevelUpCollection(this, collection.Id));
     }
 
     public void Collect(Collection collection)
     {
-        collectCountDictonary[collection.Id]++;
+        collectCountDictionary[collection.Id]++;
         totalCollectedCount.Value++;
 
         // Income uses the current level, read after the count increment; the count does not change
@@ -170,7 +170,7 @@ public class Player
     {
         // Takes every equipment up to the current level, so ids unlocked by lower levels stay
         // valid after upgrading; Distinct drops ids shared between levels.
-        return this.equimpents.OrderBy(it => it.Level).TakeWhile(it => it.Level <= EquipmentLevel).SelectMany(it => it.CollectionIds).Distinct().ToList();
+        return this.equipments.OrderBy(it => it.Level).TakeWhile(it => it.Level <= EquipmentLevel).SelectMany(it => it.CollectionIds).Distinct().ToList();
     }
 
     public List<int> GetSpecialValidCollectionIds()
@@ -193,7 +193,7 @@ public class Player
 
         // Id 24 unlocks once every other tracked id has been collected at least once; it is
         // excluded so its own zero count does not block it.
-        var isAble = this.collectCountDictonary.Where(entry => entry.Key != 24).All(entry => entry.Value > 0);
+        var isAble = this.collectCountDictionary.Where(entry => entry.Key != 24).All(entry => entry.Value > 0);
         if (isAble)
         {
             list.Add(24);
@@ -209,15 +209,15 @@ public class Player
 
     public int GetCollectionIdRandomly()
     {
-        var sepcialIds = GetSpecialValidCollectionIds();
-        if (sepcialIds.Any())
+        var specialIds = GetSpecialValidCollectionIds();
+        if (specialIds.Any())
         {
             // Chance is the number of unlocked special ids in percent: with 3 unlocked,
             // Range(0,100) is below 3 about 3% of the time.
-            var isAble = sepcialIds.Count > UnityEngine.Random.Range(0f, 100f);
+            var isAble = specialIds.Count > UnityEngine.Random.Range(0f, 100f);
             if (isAble)
             {
-                return sepcialIds[UnityEngine.Random.Range(0, sepcialIds.Count)];
+                return specialIds[UnityEngine.Random.Range(0, specialIds.Count)];
             }
 
         }
@@ -260,19 +260,19 @@ public class Player
     public void DecrementFeverModeCount()
     {
         // No lower bound is enforced; calling this at zero makes the count negative.
-        ferverModeCountPropety.Value--;
+        feverModeCountProperty.Value--;
         this.onStateChangeSubject.OnNext(Unit.Default);
     }
 
     public void IncrementFeverModeCount()
     {
-        ferverModeCountPropety.Value++;
+        feverModeCountProperty.Value++;
         this.onStateChangeSubject.OnNext(Unit.Default);
     }
 
     public void AddFeverModeCount(int amount)
     {
-        ferverModeCountPropety.Value += amount;
+        feverModeCountProperty.Value += amount;
         this.onStateChangeSubject.OnNext(Unit.Default);
     }
 
@@ -334,8 +334,8 @@ public class Player
         PlayerPrefsEx.SaveLong(KeyTotalMoney, player.TotalMoney);
         PlayerPrefs.SetInt(KeyCurrentEquipmentLevel, player.EquipmentLevel);
         PlayerPrefsEx.SaveDict(KeyCollectionLevelDict, player.collectionLevelDictionary);
-        PlayerPrefsEx.SaveDict(KeyCollectionCountDict, player.collectCountDictonary);
-        PlayerPrefs.SetInt(KeyFeverModeCount, player.FerverModeCountPropety.Value);
+        PlayerPrefsEx.SaveDict(KeyCollectionCountDict, player.collectCountDictionary);
+        PlayerPrefs.SetInt(KeyFeverModeCount, player.FeverModeCountProperty.Value);
         PlayerPrefs.SetInt(KeyCycledCount, player.CycledCount);
         PlayerPrefs.SetInt(KeyExplosionCount, player.ExplosionCount);
         PlayerPrefsEx.SaveDateTime(KeyLastFeverAdditionalDateTime, player.LastFeverAdditionalDateTime);
@@ -371,7 +371,7 @@ public class Player
             1,
             collections.ToDictionary(it => it.Id, _ => 1),
             collections.ToDictionary(it => it.Id, _ => 0),
-            InitailFeverModeCount,
+            InitialFeverModeCount,
             0,
             0,
             default(DateTime),

@@ -42,9 +42,9 @@ public class RuleTests : Play
     {
         var player = NewPlayer(fevers: 0, cycled: 298);
         player.IncrementCycledCount();
-        Assert.Equal(0, player.FerverModeCountPropety.Value);
+        Assert.Equal(0, player.FeverModeCountProperty.Value);
         player.IncrementCycledCount();
-        Assert.Equal(1, player.FerverModeCountPropety.Value);
+        Assert.Equal(1, player.FeverModeCountProperty.Value);
 
         Assert.True(player.IsAbleFullRecovery(Noon));
         player.SaveLastFeverAdditionalDateTime(Noon.AddHours(11.9));
@@ -80,15 +80,15 @@ public class RuleTests : Play
     public void CollectionLevelUpNeedsAGotCollectionANextLevelAndTheMoney()
     {
         var player = NewPlayer(money: 99, counts: Counts(id: 1, count: 1));
-        Assert.False(CollectionUtility.IsAbleToLevelUpCollecton(player, 2));
-        Assert.False(CollectionUtility.IsAbleToLevelUpCollecton(player, 1));
+        Assert.False(CollectionUtility.IsAbleToLevelUpCollection(player, 2));
+        Assert.False(CollectionUtility.IsAbleToLevelUpCollection(player, 1));
         player.Collect(Collection.LoadAll()[0]);
-        Assert.True(CollectionUtility.IsAbleToLevelUpCollecton(player, 1));
+        Assert.True(CollectionUtility.IsAbleToLevelUpCollection(player, 1));
         player.LevelUpCollection(1);
         player.LevelUpCollection(1);
         player.LevelUpCollection(1);
         Assert.Equal(3, player.GetCollectionLevel(1));
-        Assert.False(CollectionUtility.IsAbleToLevelUpCollecton(player, 1));
+        Assert.False(CollectionUtility.IsAbleToLevelUpCollection(player, 1));
     }
 
     [Fact]
@@ -96,7 +96,7 @@ public class RuleTests : Play
     {
         Assert.Equal(100, CounterCalculator.CalculateCurrentCount(99, Noon, Noon.AddHours(5)));
         Assert.Equal(99, CounterCalculator.CalculateCurrentCount(99, Noon, Noon.AddSeconds(59)));
-        var level = LevelCalculator.CalulateCurrentLevelInfo(LevelCalculator.CreateLevelInfo(3), Noon, Noon.AddHours(5));
+        var level = LevelCalculator.CalculateCurrentLevelInfo(LevelCalculator.CreateLevelInfo(3), Noon, Noon.AddHours(5));
         Assert.Equal((1, 1f), (level.Level, level.Ratio));
 
         var collections = new Dictionary<int, int> { [1] = 3, [2] = 4 };
@@ -131,7 +131,7 @@ public class RuleTests : Play
         var loaded = Player.Load();
         Assert.Equal(
             (5000000000L, 6000000000L, 2, 2, 3, 4, 7, 1, Noon.AddTicks(1), Noon.AddDays(-1)),
-            (loaded.CurrentMoney, loaded.TotalMoney, loaded.EquipmentLevel, loaded.GetCollectionLevel(1), loaded.GetCollecedCount(1), loaded.FerverModeCountPropety.Value, loaded.CycledCount, loaded.ExplosionCount, loaded.LastFeverAdditionalDateTime, loaded.LastFullRecoveryDateTime));
+            (loaded.CurrentMoney, loaded.TotalMoney, loaded.EquipmentLevel, loaded.GetCollectionLevel(1), loaded.GetCollectedCount(1), loaded.FeverModeCountProperty.Value, loaded.CycledCount, loaded.ExplosionCount, loaded.LastFeverAdditionalDateTime, loaded.LastFullRecoveryDateTime));
 
         var data = GeneratorData.Default(Noon, new List<int> { 1 });
         data.GrowingDictionary[1] = 0.1f;
