@@ -70,7 +70,7 @@ public class GeneratorData
 		return new GeneratorData
 		{
 			At = current,
-			PowerUpCount = 100,
+			PowerUpCount = CounterCalculator.MaxCount,
 			GeneratorLevelInfo = new GeneratorLevelInfo
 			{
 				Level = 1,
